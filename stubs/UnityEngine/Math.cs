@@ -29,9 +29,9 @@ namespace UnityEngine
     /// <summary>Keeps Euler angles in degrees, each from 0 to 360.</summary>
     public struct Quaternion
     {
-        public readonly Vector3 euler;
+        internal readonly Vector3 euler;
 
-        public Quaternion(Vector3 eulers) => euler = new Vector3(Wrap(eulers.x), Wrap(eulers.y), Wrap(eulers.z));
+        internal Quaternion(Vector3 eulers) => euler = new Vector3(Wrap(eulers.x), Wrap(eulers.y), Wrap(eulers.z));
 
         public static Quaternion identity => new Quaternion(Vector3.zero);
 
