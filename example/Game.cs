@@ -137,19 +137,18 @@ public static class Game
         state.playersCams = new[] { cameras[0], cameras[1] };
         state.endCamera = cameras[2];
         state.pinata = pinata;
-        state.pina1 = Piece("Pina1", -0.5f);
-        state.pina2 = Piece("Pina2", 0.5f);
+        state.pina1 = Piece("Pina1", pinata.transform.position + new Vector3(-0.5f, 0, 0));
+        state.pina2 = Piece("Pina2", pinata.transform.position + new Vector3(0.5f, 0, 0));
         state.centerPinata = pinata.transform;
         state.dust = new GameObject("Dust").AddComponent<ParticleSystem>();
     }
 
-    static Collider Box(GameObject go, Vector3 center, Vector3 size, bool trigger)
+    static void Box(GameObject go, Vector3 center, Vector3 size, bool trigger)
     {
         var box = go.AddComponent<Collider>();
         box.center = center;
         box.size = size;
         box.isTrigger = trigger;
-        return box;
     }
 
     /// <summary>A stretch of track: a ground box whose top is at y = 0, and a checkpoint gate at its start.</summary>
@@ -191,10 +190,10 @@ public static class Game
         return player;
     }
 
-    static GameObject Piece(string name, float x)
+    static GameObject Piece(string name, Vector3 position)
     {
         var piece = new GameObject(name);
-        piece.transform.position = new Vector3(x, 5, 175);
+        piece.transform.position = position;
         piece.AddComponent<Rigidbody>();
         return piece;
     }
