@@ -35,7 +35,8 @@ public class SoundSingleton : MonoBehaviour
         if (_instance == null)
         {
             // This fallback only runs when no instance was made in a scene.
-            _instance = new SoundSingleton();
+            _instance = new GameObject("SoundSingleton").AddComponent<SoundSingleton>();
+            _instance.gameObject.AddComponent<AudioSource>();
         }
         return _instance;
     }

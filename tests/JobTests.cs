@@ -66,6 +66,13 @@ public class JobTests
         Assert.Single(Engine.objects, g => g.GetComponent<SoundSingleton>() != null);
         Assert.Same(music, SoundSingleton.GetInstance());
         Assert.True(Playing(music));
+        // A race started on its own, with no music object from the menu, still finishes and goes back.
+        Engine.Load("MainGameLoop");
+        P1.transform.position = new Vector3(-2, 0.25f, 173);
+        Run("200");
+        Assert.Equal("Player 1 wins\n Press esc to continue.", Text);
+        Run("1 Escape");
+        Assert.Equal("Menu", Engine.scene);
     }
 
     [Fact]
