@@ -30,9 +30,9 @@ public class PillowFight : MonoBehaviour {
 			// Spawns half a unit above the player so the pillow does not start inside its
 			// collider.
 			position.y += 0.5f;
-			GameObject AnObject = Instantiate (PillowPrefab, position, Quaternion.identity) as GameObject;
-			AnObject.GetComponent<Rigidbody>().AddForce(launchAngle);
-			AnObject.GetComponent<Rigidbody>().AddTorque(Vector3.right);
+			GameObject pillow = Instantiate (PillowPrefab, position, Quaternion.identity) as GameObject;
+			pillow.GetComponent<Rigidbody>().AddForce(launchAngle);
+			pillow.GetComponent<Rigidbody>().AddTorque(Vector3.right);
 		}
     }
 }

@@ -32,8 +32,8 @@ public class TerrainGenerator : MonoBehaviour
 
         var offset = gameObject.transform.position + Random.insideUnitSphere * 20;
         offset.y += 10;
-        var temp = Instantiate(DecorPrefabs[Random.Range(0, DecorPrefabs.Length)], offset, Quaternion.identity) as GameObject;
-        temp.transform.Rotate(Random.insideUnitSphere * 30);
+        var decor = Instantiate(DecorPrefabs[Random.Range(0, DecorPrefabs.Length)], offset, Quaternion.identity) as GameObject;
+        decor.transform.Rotate(Random.insideUnitSphere * 30);
 
         currentDistance += moduleLength;
 
@@ -50,8 +50,8 @@ public class TerrainGenerator : MonoBehaviour
 
         offset = gameObject.transform.position + Random.insideUnitSphere * 20;
         offset.y += 10;
-        temp = Instantiate(DecorPrefabs[Random.Range(0, DecorPrefabs.Length)], offset, Quaternion.identity) as GameObject;
-        temp.transform.Rotate(Random.insideUnitSphere * 30);
+        decor = Instantiate(DecorPrefabs[Random.Range(0, DecorPrefabs.Length)], offset, Quaternion.identity) as GameObject;
+        decor.transform.Rotate(Random.insideUnitSphere * 30);
     }
 
     // Update is called once per frame
@@ -77,10 +77,10 @@ public class TerrainGenerator : MonoBehaviour
 
     private GameObject SpawnNextModule()
     {
-        GameObject temp;
-        temp = Instantiate(ModulePrefabs[SelectRandomModule()], new Vector3(0, 0, currentDistance), Quaternion.identity) as GameObject;
+        GameObject module;
+        module = Instantiate(ModulePrefabs[SelectRandomModule()], new Vector3(0, 0, currentDistance), Quaternion.identity) as GameObject;
         // Randomly mirrors the module along x to add variety.
-        temp.transform.localScale = new Vector3(temp.transform.localScale.x * Mathf.Sign(Random.Range(-1f, 1f)), temp.transform.localScale.y, temp.transform.localScale.z);
+        module.transform.localScale = new Vector3(module.transform.localScale.x * Mathf.Sign(Random.Range(-1f, 1f)), module.transform.localScale.y, module.transform.localScale.z);
 
         // The generator moves to the new module so that obstacles and decor spawn around it.
         gameObject.transform.position = new Vector3(0, 0, currentDistance);
@@ -89,14 +89,14 @@ public class TerrainGenerator : MonoBehaviour
         {
             var offset = gameObject.transform.position + Random.insideUnitSphere * 20;
             offset.y += 10;
-            var tempDecor = Instantiate(DecorPrefabs[Random.Range(0, DecorPrefabs.Length)], offset, Quaternion.identity) as GameObject;
-            tempDecor.transform.Rotate(Random.insideUnitSphere * 30);
+            var decor = Instantiate(DecorPrefabs[Random.Range(0, DecorPrefabs.Length)], offset, Quaternion.identity) as GameObject;
+            decor.transform.Rotate(Random.insideUnitSphere * 30);
         }
 
         // Advances by one module length after spawning, so the next module joins this one end to
         // end.
         currentDistance += moduleLength;
 
-        return temp;
+        return module;
     }
 }
