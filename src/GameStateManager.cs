@@ -26,8 +26,8 @@ public class GameStateManager : MonoBehaviour
             winner.text = string.Empty;
         }
         // Places the finish trigger past the last generated module: with 5 modules it sits at z =
-        // 25 + 30 * 5 = 175, matching the 30-unit module length used by TerrainGenerator.
-        transform.position = new Vector3(0, 0, 25 + 30 * terrainGenerator.GetComponent<TerrainGenerator>().numberOfLoadedModules);
+        // 25 + 30 * 5 = 175.
+        transform.position = new Vector3(0, 0, 25 + TerrainGenerator.moduleLength * terrainGenerator.GetComponent<TerrainGenerator>().numberOfLoadedModules);
 
         endCamera.gameObject.SetActive(false);
         pinata.SetActive(true);

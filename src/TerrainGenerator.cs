@@ -5,7 +5,7 @@ using UnityEngine.UI;
 
 public class TerrainGenerator : MonoBehaviour
 {
-    private const float moduleLength = 30f;
+    public const float moduleLength = 30f;
 
     public GameObject[] ModulePrefabs;
     public GameObject[] DecorPrefabs;
