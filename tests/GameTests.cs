@@ -7,8 +7,8 @@ using Xunit;
 // The engine stand-in is static state: one test at a time.
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
 
-/// <summary>One test a job, each through the example's scenes as the program joins them, then the rules they rest on.</summary>
-public class JobTests
+/// <summary>Plays the game through the example's scenes, as the program joins them, and checks the rules it rests on.</summary>
+public class GameTests
 {
     static GameObject P1 => Game.player1;
     static GameObject P2 => Game.player2;
